@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The engine stand-in is static: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test builds the example's scene and drives it with the example's own commands.
+/// </summary>
+public class LevelTests
+{
+    static void Run(int level, float seconds, params string[] commands)
+    {
+        LevelScene.Build(level, seconds);
+        foreach (var c in commands) LevelScene.Do(c);
+    }
+
+    static GameObject Get(string name) => LevelScene.Get(name);
+
+    [Fact]
+    public void LevelStartShowsInstructionTimerAndSound()
+    {
+        Run(3, 90, "wait 0");
+        Assert.Equal("Follow blue dots showing in map. Get all the weapons and back to your base.", Get("InsText").GetComponent<Text>().text);
+        Assert.Equal("90 sec.", Get("TimerText").GetComponent<Text>().text);
+        Assert.False(Get("MusicManager").GetComponent<AudioSource>().isPlaying);
+        Assert.Equal("SoundOnIcon", Get("MuteButton").GetComponent<Image>().sprite.name);
+        Assert.False(Get("Canvas").GetComponent<AudioSource>().mute);
+
+        LevelScene.Build(3);
+        Get("SoundManager").GetComponent<SoundManager>().Sound = false;
+        LevelScene.Do("wait 0");
+        Assert.Equal("SoundOffIcon", Get("MuteButton").GetComponent<Image>().sprite.name);
+        Assert.True(Get("Canvas").GetComponent<AudioSource>().mute);
+    }
+}
