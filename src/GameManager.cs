@@ -78,6 +78,7 @@ public class GameManager : MonoBehaviour
         if (GameObject.Find("SoundManager").GetComponent<SoundManager>().Sound == true)
         {
             MuteButton.GetComponent<Image>().sprite = SoundIcon[0];
+            GameObject.Find("Canvas").GetComponent<AudioSource>().mute = false;
         }
         else
         {
@@ -98,9 +99,8 @@ public class GameManager : MonoBehaviour
     {
         if(StartStopWatch==true)
         {
-            // The timer drops by a fixed 0.02 per frame, so it depends on frame rate. At 60 fps,
-            // 90 "sec." lasts 75 real seconds. With timeScale 0 it stops.
-            LevelTime -= .02f * Time.timeScale;
+            // deltaTime is scaled, so with timeScale 0 it stops.
+            LevelTime -= Time.deltaTime;
             TimerText.text = LevelTime.ToString("F0") + " sec.";
             if(LevelTime<=0)
             {
@@ -108,9 +108,7 @@ public class GameManager : MonoBehaviour
                 LevelTime = 0;
             }
         }
-        // GetKey is true on every frame the key is held, so the pause runs again on each of those
-        // frames.
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             PauseButtonPressed();
         }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -33,5 +34,38 @@ public class LevelTests
         LevelScene.Do("wait 0");
         Assert.Equal("SoundOffIcon", Get("MuteButton").GetComponent<Image>().sprite.name);
         Assert.True(Get("Canvas").GetComponent<AudioSource>().mute);
+    }
+
+    [Fact]
+    public void EscapeHeldPausesOnce()
+    {
+        Run(2, 90, "wait 10", "key Escape 0.5");
+        Assert.Equal(1, Get("AdsInAppManager").GetComponent<AdsInappManager>().Interstitials);
+        Assert.True(Get("PauseContainer").activeSelf);
+        Assert.Equal(0, Time.timeScale);
+    }
+
+    [Fact]
+    public void TimerCountsSecondsAndFailsAtZero()
+    {
+        Run(2, 90, "wait 39.5");
+        Assert.Equal("60 sec.", Get("TimerText").GetComponent<Text>().text);
+
+        Run(2, 2, "wait 14.3");
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        LevelScene.Do("wait 0.4");
+        Assert.Equal(6, SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void SoundToggleMovesIconAndCanvasBothWays()
+    {
+        Run(2, 90, "wait 0", "click SoundControl");
+        Assert.Equal("SoundOffIcon", Get("MuteButton").GetComponent<Image>().sprite.name);
+        Assert.True(Get("Canvas").GetComponent<AudioSource>().mute);
+        LevelScene.Do("click SoundControl");
+        Assert.True(Get("SoundManager").GetComponent<SoundManager>().Sound);
+        Assert.Equal("SoundOnIcon", Get("MuteButton").GetComponent<Image>().sprite.name);
+        Assert.False(Get("Canvas").GetComponent<AudioSource>().mute);
     }
 }
