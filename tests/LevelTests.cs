@@ -30,6 +30,15 @@ public class LevelTests
     static string Sprite => Get("MuteButton").GetComponent<Image>().sprite.name;
     static bool Muted => Get("Canvas").GetComponent<AudioSource>().mute;
 
+    /// <summary>The scene is still the first one after the wait, and is the given one 0.2 s later.</summary>
+    static void LoadsAfter(string wait, int scene)
+    {
+        Do(wait);
+        Assert.Equal(0, Scene);
+        Do("wait 0.2");
+        Assert.Equal(scene, Scene);
+    }
+
     [Fact]
     public void LevelStartShowsInstructionTimerAndSound()
     {
@@ -110,10 +119,8 @@ public class LevelTests
         Run(2, 90, "wait 39.5");
         Assert.Equal("60 sec.", Get("TimerText").GetComponent<Text>().text);
 
-        Run(2, 2, "wait 14.3");
-        Assert.Equal(0, Scene);
-        Do("wait 0.4");
-        Assert.Equal(6, Scene);
+        LevelScene.Build(2, 2);
+        LoadsAfter("wait 14.4", 6);
     }
 
     [Fact]
@@ -149,10 +156,8 @@ public class LevelTests
         Assert.Equal(1, Get("ScriptManager").GetComponent<GameManager>().NumberofBombDiffused);
         Assert.Equal(0, Scene);
         Assert.False(car.transform.Find("Bomb").gameObject.activeSelf || car.GetComponent<bl_MiniMapItem>().cacheItem.activeInHierarchy);
-        Do("touch Player BombedCar2", "click BombDiffused", "wait 2.9");
-        Assert.Equal(0, Scene);
-        Do("wait 0.2");
-        Assert.Equal(5, Scene);
+        Do("touch Player BombedCar2", "click BombDiffused");
+        LoadsAfter("wait 2.9", 5);
     }
 
     [Fact]
@@ -198,11 +203,9 @@ public class LevelTests
         Assert.True(clip.IsPlaying("Idle") && !On("Destination"));
         Do("move 30 0", "wait 0", "move 40 0", "wait 0");
         Assert.True(On("Destination"));
-        Do("touch Weapon Captive1", "wait 2.9");
+        Do("touch Weapon Captive1");
         Assert.True(clip.IsPlaying("Death"));
-        Assert.Equal(0, Scene);
-        Do("wait 0.2");
-        Assert.Equal(6, Scene);
+        LoadsAfter("wait 2.9", 6);
 
         Run(2, 90, "wait 10", "move 20 0", "wait 0", "move 30 0", "wait 0", "move 40 0", "wait 0");
         Assert.Equal(0, Get("ScriptManager").GetComponent<GameManager>().NoOfFollowers);
