@@ -148,10 +148,8 @@ public static class LevelScene
     static void Meet(GameObject a, GameObject b, params string[] messages)
     {
         foreach (var m in messages)
-        {
-            a.SendMessage(m, m == "OnCollisionEnter" ? new Collision { gameObject = b } : b.GetComponent<Collider>());
-            b.SendMessage(m, m == "OnCollisionEnter" ? new Collision { gameObject = a } : a.GetComponent<Collider>());
-        }
+            foreach (var (to, from) in new[] { (a, b), (b, a) })
+                to.SendMessage(m, m == "OnCollisionEnter" ? new Collision { gameObject = from } : from.GetComponent<Collider>());
     }
 
     static GameObject Make(string name, Transform parent = null, bool on = true, params Type[] parts)
