@@ -7,12 +7,12 @@ public class AdsInappManager : MonoBehaviour
 
     public void hideBannerAd()
     {
-        Debug.Log(Time.time.ToString("0.00") + " banner ad hidden");
+        Engine.Show("banner ad hidden");
     }
 
     public void showInterstitialAd()
     {
         Interstitials++;
-        Debug.Log(Time.time.ToString("0.00") + " interstitial ad " + Interstitials);
+        Engine.Show("interstitial ad " + Interstitials);
     }
 }

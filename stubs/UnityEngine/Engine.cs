@@ -99,7 +99,8 @@ namespace UnityEngine
             m?.Invoke(c, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { value }, null);
         }
 
-        internal static void Show(string what)
+        /// <summary>Writes a change the screen would show, after the time, while Shows is on.</summary>
+        public static void Show(string what)
         {
             if (Shows) Debug.Log($"{time:0.00} {what}");
         }
