@@ -53,7 +53,7 @@ public class Followers : MonoBehaviour {
             
             if (dist >= 5f)
             {
-                agent.destination = GameObject.Find("ScriptManager").GetComponent<PlayerController>().CurrentPlayer.transform.transform.position;
+                agent.destination = GameObject.Find("ScriptManager").GetComponent<PlayerController>().CurrentPlayer.transform.position;
                 GetComponent<Animation>().CrossFade("Walk", .2f);
             }
             else

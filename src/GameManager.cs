@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour
         InstructionPanelTextDetail();
         TimerText.text = LevelTime.ToString("F0") + " sec.";
         GameObject.Find("MusicManager").GetComponent<MusicManager>().pauseMusic();
-        FindObjectOfType<AdsInappManager>().GetComponent<AdsInappManager>().hideBannerAd();
+        FindObjectOfType<AdsInappManager>().hideBannerAd();
     }
 
     public void SoundControl()
